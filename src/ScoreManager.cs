@@ -38,6 +38,8 @@ public class ScoreManager : MonoBehaviour {
         // Copied to the static gameStatus.score so the total can still be read after a scene load.
         score += addScore;
         gameStatus.score = score;
+        // Every kill's points also reach the player's Score, which decides the win.
+        PlayerComponent.CurrentPlayer.AddScore(addScore);
     }
     
     public void increaseLife() {
