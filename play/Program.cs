@@ -41,7 +41,7 @@ public static class Host {
 			case "tilt": Input.acceleration = new Vector3(Number(arg), 0, 0); break;
 			case "touch": Input.touches = new Touch[arg == "on" ? 1 : 0]; break;
 			case "objects":
-				return string.Concat(Object.FindObjectsOfType(typeof(Transform)).Select(t => "[object] " + t.name + " " + ((Transform)t).gameObject.tag + " " + ((Transform)t).position + "\n"));
+				return string.Concat(Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Select(t => "[object] " + t.name + " " + t.gameObject.tag + " " + t.position + "\n"));
 			default: return "commands: wait SECONDS, key Escape, click LABEL, slide VALUE, tilt X, touch on|off, objects\n";
 		}
 		for (int i = 0; i < frames && !Engine.quit; i++) Engine.Frame();

@@ -46,7 +46,7 @@ namespace UnityEngine {
 		// Start runs before a script's first other message.
 		static void Call(string message) {
 			foreach (Component c in GameObject.Live<Component>())
-				if (c.gameObject.activeInHierarchy && !c.gameObject.destroyed) {
+				if (c.gameObject.activeInHierarchy) {
 					if (!c.started) {
 						c.started = true;
 						c.Send("Start");

@@ -75,7 +75,7 @@ namespace UnityEngine {
 		}
 
 		public GameObject gameObject { get { return this; } }
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return !destroyed && activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
