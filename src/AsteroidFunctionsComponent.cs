@@ -8,6 +8,16 @@ public class AsteroidFunctionsComponent : MonoBehaviour {
     public GameObject ExplosionPrefab;
     public ScoreManager scrManager;
     public int Health = 100;
+    private int maxHealth;
+
+    // A returned asteroid that the pool hands out again starts with its full health.
+    void Awake() {
+        maxHealth = Health;
+    }
+
+    void OnEnable() {
+        Health = maxHealth;
+    }
 
     void OnTriggerEnter(Collider collided) {
         if (collided.gameObject.tag == "Bullet") {

@@ -7,6 +7,16 @@ public class EnemyFighterFunctionsComponent : MonoBehaviour {
     public ScoreManager scrManager;
     public int Health = 100;
 	public float shootingTime;
+	private int maxHealth;
+
+	// A returned fighter that the pool hands out again starts with its full health.
+	void Awake() {
+		maxHealth = Health;
+	}
+
+	void OnEnable() {
+		Health = maxHealth;
+	}
 
 	/// <summary>
 	/// Start runs once per instance, so a reused pooled fighter keeps its running shot schedule.

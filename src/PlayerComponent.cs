@@ -140,13 +140,14 @@ public class PlayerComponent : MonoBehaviour {
 		// Horizontal movement - planes
 		if( Input.acceleration.x < -0.125f ) {
 			// The 0.125 threshold is wider than the 0.10 used for banking, so a small tilt banks
-			// the craft without moving it. Moving stops past z = 20 or -20, but the old velocity
-			// is kept until a new tilt sets one.
+			// the craft without moving it. Moving stops past z = 20 or -20.
 			if(transform.position.z < 20.0f){
 				// At the base speed of 2 this is 10 * 2 * 0.75 = 15 units per second; at the top
 				// speed of 6 it is 45.
 				Vector3 newVelocity = new Vector3(0.0f, 0.0f, 10 * speed * 0.75f);
 				rigidbody.velocity = newVelocity;
+			}else{
+				rigidbody.velocity = Vector3.zero;
 			}
 		}
 		else {
@@ -155,6 +156,8 @@ public class PlayerComponent : MonoBehaviour {
 					Vector3 newVelocity = new Vector3(0.0f, 0.0f, -10 * speed * 0.75f);
 					rigidbody.velocity = newVelocity;
 					
+				}else{
+					rigidbody.velocity = Vector3.zero;
 				}
 			}
 		}

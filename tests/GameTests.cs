@@ -109,7 +109,7 @@ public class GameTests {
 		Assert.Equal(30, ship.rotation.eulerAngles.z, 2);
 		Assert.InRange(ship.position.z, 4, 9);
 		Run("wait 2");
-		Assert.InRange(ship.position.z, 20, 22);
+		Assert.InRange(ship.position.z, 20, 20.5f);
 		Assert.Equal((ship.position + new Vector3(0, 40, 0)).ToString(), GameObject.Find("Main Camera").transform.position.ToString());
 
 		float offset = Player.iShield.renderer.material.GetFloat("_Offset");
@@ -167,6 +167,9 @@ public class GameTests {
 		Assert.Equal(20, HudScore);
 		Assert.Same(ObjectPool.Pool.transform, next.transform.parent);
 		Assert.Equal(2, Tagged("Untagged").Count(g => g.name == "Explosion(Clone)"));
+		ObjectPool.Pool.GetObject(next.gameObject);
+		Assert.Same(next.gameObject, ObjectPool.Pool.GetObject(next.gameObject));
+		Assert.Equal(100, next.Health);
 	}
 
 	[Fact]
@@ -184,6 +187,8 @@ public class GameTests {
 		WaitUntil(() => !first.gameObject.activeSelf);
 		Assert.Equal(0, first.Health);
 		Assert.Equal(30, HudScore);
+		Assert.Same(first.gameObject, ObjectPool.Pool.GetObject(first.gameObject));
+		Assert.Equal(100, first.Health);
 	}
 
 	[Fact]
@@ -285,8 +290,10 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void DisablingTheMessengerHelperKeepsOnlyThePermanentEvents() {
+	public void ALevelLoadOrDisablingTheMessengerHelperKeepsOnlyThePermanentEvents() {
+		Messenger.AddListener<int>("Other", n => { });
 		Run("click START GAME");
+		Assert.Equal(new[] { "AddScore", "ChangeState" }, Messenger.eventTable.Keys.OrderBy(k => k));
 		Messenger.AddListener<int>("Other", n => { });
 		GameObject.Find("MessengerHelper").SetActive(false);
 		Assert.Equal(new[] { "AddScore", "ChangeState" }, Messenger.eventTable.Keys.OrderBy(k => k));

@@ -67,6 +67,8 @@ namespace UnityEngine {
 			GameObject.loading = false;
 			foreach (GameObject g in GameObject.all.Skip(first).ToList())
 				if (g.activeInHierarchy) g.Changed();
+			foreach (Component c in GameObject.Live<Component>())
+				if (c.gameObject.activeInHierarchy) c.Send("OnLevelWasLoaded", Array.IndexOf(levels, level));
 		}
 
 		// As when a player closes: every object gets OnDisable and OnDestroy.
