@@ -18,7 +18,7 @@ public class DamageGiveComponent : MonoBehaviour {
     void OnTriggerEnter(Collider other) {
         // Player and disabled colliders never consume this projectile; anything else does, even
         // without a damage receiver.
-        if (((other.gameObject.tag != "Player")) && (other.gameObject.collider.enabled)) {
+        if (other.gameObject.tag != "Player" && other.gameObject.collider.enabled) {
             DamageReceiveComponent damageReceiveComponent = other.gameObject.GetComponent<DamageReceiveComponent>();
             if (damageReceiveComponent != null) {
                 damageReceiveComponent.TakeDamage(DoDamage);

@@ -113,7 +113,7 @@ public class GameManager : MonoBehaviour
 		if (gameStates.TryGetValue(typeof(T), out value)) 
 			return (T)value;
 		else
-			return null as T;
+			return null;
     }
 
     

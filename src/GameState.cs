@@ -207,7 +207,7 @@ public class SettingsMenuGameState : GameState
 
         GUI.Label(new Rect(pos.x + 40f, pos.y + 40f, 240f, 40f), "QUALITY SETTING");
         // Rounding snaps the slider to whole levels.
-        newQualityLevel = Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(pos.x + 40f, pos.y + 70f, 240f, 40f), (float)newQualityLevel, 0, 5));
+        newQualityLevel = Mathf.RoundToInt(GUI.HorizontalSlider(new Rect(pos.x + 40f, pos.y + 70f, 240f, 40f), newQualityLevel, 0, 5));
         GUI.Label(new Rect(pos.x + 40f, pos.y + 90f, 240f, 40f), currentQualityName);
 
         if (GUI.Button(new Rect(pos.x + 70f, pos.y + 160f, 180f, 30f), "APPLY"))
