@@ -35,8 +35,7 @@ public class EnemyFighterFunctionsComponent : MonoBehaviour {
 
             AudioSource.PlayClipAtPoint(enemyGunShootSound, transform.position);
             // Fixed world velocity along negative x, ignoring the fighter's own rotation.
-            Vector3 direction = new Vector3(-50.0f, 0.0f, 0.0f);
-            tmpBullet.rigidbody.velocity = direction;
+            tmpBullet.rigidbody.velocity = new Vector3(-50.0f, 0.0f, 0.0f);
 
 			shootingTime = Time.time + Random.Range(2.25f,3.5f);
 		}

@@ -144,8 +144,7 @@ public class PlayerComponent : MonoBehaviour {
 			if(transform.position.z < 20.0f){
 				// At the base speed of 2 this is 10 * 2 * 0.75 = 15 units per second; at the top
 				// speed of 6 it is 45.
-				Vector3 newVelocity = new Vector3(0.0f, 0.0f, 10 * speed * 0.75f);
-				rigidbody.velocity = newVelocity;
+				rigidbody.velocity = new Vector3(0.0f, 0.0f, 10 * speed * 0.75f);
 			}else{
 				rigidbody.velocity = Vector3.zero;
 			}
@@ -153,8 +152,7 @@ public class PlayerComponent : MonoBehaviour {
 		else {
 			if(Input.acceleration.x > 0.125f ) {
 				if(transform.position.z > -20.0f){
-					Vector3 newVelocity = new Vector3(0.0f, 0.0f, -10 * speed * 0.75f);
-					rigidbody.velocity = newVelocity;
+					rigidbody.velocity = new Vector3(0.0f, 0.0f, -10 * speed * 0.75f);
 					
 				}else{
 					rigidbody.velocity = Vector3.zero;
