@@ -67,8 +67,9 @@ namespace UnityEngine {
 			GameObject.loading = false;
 			foreach (GameObject g in GameObject.all.Skip(first).ToList())
 				if (g.activeInHierarchy) g.Changed();
+			int index = Array.IndexOf(levels, level);
 			foreach (Component c in GameObject.Live<Component>())
-				if (c.gameObject.activeInHierarchy) c.Send("OnLevelWasLoaded", Array.IndexOf(levels, level));
+				if (c.gameObject.activeInHierarchy) c.Send("OnLevelWasLoaded", index);
 		}
 
 		// As when a player closes: every object gets OnDisable and OnDestroy.
