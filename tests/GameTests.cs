@@ -167,7 +167,7 @@ public class GameTests {
 		Assert.Equal(20, HudScore);
 		Assert.Same(ObjectPool.Pool.transform, next.transform.parent);
 		Assert.Equal(2, Tagged("Untagged").Count(g => g.name == "Explosion(Clone)"));
-		ObjectPool.Pool.GetObject(next.gameObject);
+		Assert.Same(asteroids[0], ObjectPool.Pool.GetObject(next.gameObject));
 		Assert.Same(next.gameObject, ObjectPool.Pool.GetObject(next.gameObject));
 		Assert.Equal(100, next.Health);
 	}
